@@ -4,6 +4,15 @@ public partial class MenuScript : DTMonoBehaviour
 {
     internal sealed partial class PressFreeSparksButtonRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
     {
+        internal MenuScript self;
+        public PressFreeSparksButtonRoutine(MenuScript self_) {
+            this.self = self_;
+        }
+        public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
+        {
+            return new MenuScript.PressFreeSparksButtonRoutine.Enumerator(this.self);
+        }
+
         /// <summary>
         /// Coroutine steps for the free-sparks button. The first MoveNext plays the press feedback
         /// and waits; the resumed step switches to the offer-wall screen. Case 1 means the routine

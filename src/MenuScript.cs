@@ -8,6 +8,9 @@ public partial class MenuScript : DTMonoBehaviour
 	public string m_AmazonBoostBundleID;
 	public string m_AmazonAwesomeBundleID;
 	public string m_AmazonEpicBundleID;
+	string m_FreeSparksBundleID;
+	string m_AwesomeSparksBundleID;
+	string m_EpicSparksBundleID;
 	
 	public Ninja m_Ninja;
 	
@@ -25,6 +28,7 @@ public partial class MenuScript : DTMonoBehaviour
 	public GameObject m_MainMenuTapjoy;
 	public GameObject m_MainMenuCredits;
 	public GameObject m_MainMenuTop;
+	public GameObject m_MainMenuChallenges;
 	
 	public Transform Armory;
 	public Transform ExitHighScoreButton;
@@ -99,6 +103,7 @@ public partial class MenuScript : DTMonoBehaviour
 	
 	public GameObject m_RatePanel;
 	public static float ButtonWaitTime = 0.15f;
+	public static int ArmorCostStep = 1000;
 	
 	public Transform ScoreDisplay;
 	public Transform ScoreCountDisplay;
@@ -618,5 +623,253 @@ public partial class MenuScript : DTMonoBehaviour
 		}
 		
 		OnMenuMoveDone();
+	}
+	
+	// Every move ends here. A move that hid a screen starts the show of the next one; the show
+	// ends here again with the state already set, and only unblocks input.
+	void OnMenuMoveDone()
+	{
+		if( m_eMenuState == m_eNextMenuState )
+		{
+			m_UIManager.blockInput = false;
+			return;
+		}
+		
+		m_ePreviousMenuState = m_eMenuState;
+		m_eMenuState = m_eNextMenuState;
+		
+		switch( m_eMenuState )
+		{
+		case MenuState.MainMenu:
+			MoveMainMenu( true );
+			break;
+		case MenuState.Play:
+			StartCoroutine( MoveMenuPlay( true, false ) );
+			break;
+		case MenuState.Confirmation:
+			StartCoroutine( MoveMenuConfirmation( true, false ) );
+			break;
+		case MenuState.Fight:
+			ExitMenu();
+			m_UIManager.blockInput = false;
+			break;
+		case MenuState.Tutorial:
+			CodeStage.AntiCheat.PlayerPrefsObscured.SetInt( "SeenTutorial", 1 );
+			Game.Instance.m_CurrentMode = Game.Mode.FreePlay;
+			m_Tutorial.gameObject.SetActive( true );
+			ExitMenu();
+			m_UIManager.blockInput = false;
+			break;
+		case MenuState.Armory:
+			StartCoroutine( MoveArmory( true ) );
+			break;
+		case MenuState.SkillTree:
+			StartCoroutine( MoveSkillTree( true ) );
+			break;
+		case MenuState.Challenges:
+			StartCoroutine( MoveChallenges( true ) );
+			break;
+		case MenuState.Shop:
+			StartCoroutine( MoveMenuShop( true ) );
+			break;
+		case MenuState.Tapjoy:
+			StartCoroutine( MoveMenuTapjoy( true ) );
+			break;
+		case MenuState.Credits:
+			StartCoroutine( MoveMenuCredits( true ) );
+			break;
+		case MenuState.Options:
+			StartCoroutine( MoveOptions( true ) );
+			break;
+		case MenuState.InGame:
+			StartCoroutine( MoveInGameInterface( true ) );
+			break;
+		}
+	}
+	
+	// A shown panel starts one screen width to the right and slides in to local x 0; a hidden one
+	// slides out and is deactivated once it has arrived.
+	IEnumerator MoveMenuPanel( GameObject panel, bool bShow, bool bSlideTopPanel )
+	{
+		Game.Instance.PlayMainMenuSound();
+		
+		if( bShow )
+		{
+			panel.SetActive( true );
+			panel.transform.localPosition = new Vector3( Game.Instance.m_fScreenWorldWidth, panel.transform.localPosition.y, panel.transform.localPosition.z );
+			iTween.MoveBy( panel, iTween.Hash( "x", -Game.Instance.m_fScreenWorldWidth, "time", 0.25f, "islocal", true, "easetype", iTween.EaseType.easeInOutQuad ) );
+		}
+		else
+		{
+			iTween.MoveBy( panel, iTween.Hash( "x", Game.Instance.m_fScreenWorldWidth, "time", 0.25f, "islocal", true, "easetype", iTween.EaseType.easeInOutQuad ) );
+			if( bSlideTopPanel )
+				iTween.MoveBy( m_MainMenuTop, iTween.Hash( "y", Game.Instance.m_fScreenWorldHeight, "time", 0.25f, "islocal", true, "easetype", iTween.EaseType.easeInOutQuad ) );
+		}
+		
+		yield return new WaitForSeconds( 0.25f );
+		
+		if( !bShow )
+			panel.SetActive( false );
+		OnMenuMoveDone();
+	}
+	
+	public virtual IEnumerator MoveMenuPlay( bool bShow, bool bSlideTopPanel )
+	{
+		return MoveMenuPanel( m_MainMenuPlay, bShow, bSlideTopPanel );
+	}
+	
+	public virtual IEnumerator MoveMenuConfirmation( bool bShow, bool bSlideTopPanel )
+	{
+		return MoveMenuPanel( m_MainMenuConfirmation, bShow, bSlideTopPanel );
+	}
+	
+	public virtual IEnumerator MoveMenuShop( bool bShow )
+	{
+		if( bShow )
+		{
+			m_ShopSparks.Text = string.Empty + Mathf.FloorToInt( Game.Instance.m_ScoreManager.GetScore() );
+			UpdateDailyRewardButton();
+		}
+		else
+		{
+			m_ShopMessage.SetActive( false );
+		}
+		return MoveMenuPanel( m_MainMenuShop, bShow, false );
+	}
+	
+	public virtual IEnumerator MoveMenuTapjoy( bool bShow )
+	{
+		if( bShow )
+		{
+			m_TapjoyMessage.Text = m_szTapjoyBaseText;
+			m_TapjoyLoadIcon.SetActive( false );
+			m_TapjoyReward.gameObject.SetActive( false );
+			m_TapjoySpark.SetActive( false );
+			EnableTapjoyButtons( true );
+		}
+		return MoveMenuPanel( m_MainMenuTapjoy, bShow, false );
+	}
+	
+	public virtual IEnumerator MoveMenuCredits( bool bShow )
+	{
+		return MoveMenuPanel( m_MainMenuCredits, bShow, false );
+	}
+	
+	public virtual IEnumerator MoveChallenges( bool bShow )
+	{
+		return MoveMenuPanel( m_MainMenuChallenges, bShow, false );
+	}
+	
+	public virtual IEnumerator MoveOptions( bool bShow )
+	{
+		if( bShow )
+			m_OptionsManager.Init();
+		return MoveMenuPanel( m_OptionsManager.gameObject, bShow, false );
+	}
+	
+	public virtual void SetActualDifficulty( int iDifficulty )
+	{
+		Game.Instance.m_CurrentMode = Game.Mode.Normal;
+		Game.Instance.m_Difficulty = m_Difficulties[iDifficulty];
+		Game.Instance.m_Difficulty.ResetValues();
+	}
+	
+	// Steps the saved difficulty to the next one, wrapping to the first after the last.
+	public virtual void SetDifficulty()
+	{
+		SetCurrentDifficulty( ( CodeStage.AntiCheat.PlayerPrefsObscured.GetInt( DifficultyKey, 0 ) + 1 ) % m_Difficulties.Length );
+	}
+	
+	List<ArmoringDisplay>[] ArmoringDisplayLists()
+	{
+		return new List<ArmoringDisplay>[] { ArmDisplayList, ChestDisplayList, HeadDisplayList, LegDisplayList };
+	}
+	
+	// Each piece costs one step more than the one before it in its list.
+	public virtual void InitArmorCosts()
+	{
+		foreach( List<ArmoringDisplay> displayList in ArmoringDisplayLists() )
+		{
+			for( int i = 0; i < displayList.Count; ++i )
+			{
+				displayList[i].Cost = ArmorCostStep * ( i + 1 );
+			}
+		}
+	}
+	
+	public virtual void ActivateMenuDisplay()
+	{
+		SetMenuDisplayActive( true );
+	}
+	
+	public virtual void DeactivateMenuDisplay()
+	{
+		SetMenuDisplayActive( false );
+	}
+	
+	void SetMenuDisplayActive( bool bActive )
+	{
+		foreach( List<ArmoringDisplay> displayList in ArmoringDisplayLists() )
+		{
+			foreach( ArmoringDisplay display in displayList )
+			{
+				display.gameObject.SetActive( bActive );
+			}
+		}
+		
+		m_ArmorDetailsDisplay.gameObject.SetActive( bActive );
+		SelectedArmoringDisplayMarker.gameObject.SetActive( bActive );
+		TotalArmorRatingDisplay.gameObject.SetActive( bActive );
+	}
+	
+	public virtual void UpdateAdPlacement()
+	{
+		if( !CodeStage.AntiCheat.PlayerPrefsObscured.HasKey( Game.AddsRemovedKey ) )
+			AdMob.createBanner(	AdMobBanner.SMART_BANNER,
+								AdMobLocation.BOTTOM_LEFT);
+	}
+	
+	public virtual void ExitSkillTree()
+	{
+		MenuSkillScroll.gameObject.SetActive( false );
+		SkillDisplay.m_SkillDescriptionDisplay.gameObject.SetActive( false );
+	}
+	
+	public virtual void UpdateSkillTree()
+	{
+		foreach( SkillDisplay skilldisplay in SkillDisplays )
+		{
+			if( skilldisplay )
+				skilldisplay.UpdateDisplay();
+		}
+	}
+	
+	public virtual DynamicUIObject GetDynamicUIObject( GameObject obj )
+	{
+		return obj.GetComponent<DynamicUIObject>();
+	}
+	
+	public virtual void EnableShopButtons( bool bEnabled )
+	{
+		foreach( SpriteText text in m_ShopTexts )
+		{
+			Color color = text.Color;
+			color.a = bEnabled ? 1f : 0.25f;
+			text.Color = color;
+		}
+		
+		foreach( PackedSprite sprite in m_ShopSprites )
+		{
+			Color color = sprite.Color;
+			color.a = bEnabled ? 1f : 0.25f;
+			sprite.Color = color;
+		}
+	}
+	
+	public virtual void ShowShopMessage( string szTitle, string szMessage )
+	{
+		m_ShopMessage.SetActive( true );
+		m_ShopMessageTitle.Text = szTitle;
+		m_ShopMessageMessage.Text = szMessage;
 	}
 }

@@ -1,0 +1,16 @@
+public enum MenuState
+{
+	MainMenu,
+	Play,
+	Confirmation,
+	Fight,
+	Tutorial,
+	Armory,
+	SkillTree,
+	Challenges,
+	Shop,
+	Tapjoy,
+	Credits,
+	Options,
+	InGame
+}

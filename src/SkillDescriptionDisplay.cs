@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SkillDescriptionDisplay : MonoBehaviour
+{
+	void Awake()
+	{
+		SkillDisplay.m_SkillDescriptionDisplay = this;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WeatherManager : MonoBehaviour
+{
+	public GameObject m_RainManager;
+}

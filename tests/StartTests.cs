@@ -1,0 +1,25 @@
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior( DisableTestParallelization = true )]
+
+public class StartTests
+{
+	[Fact]
+	public void FreshStartShowsTheMainMenuAndASecondStartLoadsTheSavedMissionAndArmour()
+	{
+		string prefs = Path.GetTempFileName();
+		Scene scene = new Scene( prefs );
+		Assert.Equal( new[] { "MainMenuRight", "MainMenuTop" }, scene.Shown );
+		Assert.Equal( "Mission 1", scene.Menu.m_MissionMenuLabel.Text );
+		Assert.Equal( "Easy", scene.Menu.HighscoresDifficultyButtonText.Text );
+		Assert.All( scene.Menu.SkillDisplays, skill => Assert.Equal( SkillDisplay.AvailableToUnlock, CodeStage.AntiCheat.PlayerPrefsObscured.GetInt( skill.Key ) ) );
+		Assert.True( AdMob.BannerShown );
+
+		File.WriteAllLines( prefs, new[] { Game.MissionKey + "=2", "HeadDisplayList2=" + ArmoringDisplay.Equipped, MenuScript.DifficultyKey + "=2" } );
+		scene = new Scene( prefs );
+		Assert.Equal( "Mission 3", scene.Menu.m_MissionMenuLabel.Text );
+		Assert.Equal( "Hard", scene.Menu.HighscoresDifficultyButtonText.Text );
+		Assert.Equal( new[] { "HeadDisplayList2" }, scene.Worn );
+	}
+}
