@@ -48,6 +48,56 @@ public partial class MenuScript : DTMonoBehaviour {
 		StartCoroutine(MoveChallenges(false));
 	}
 	
+	public virtual void SkillTreeButtonClick()
+	{
+		StartCoroutine(DoSkillTreeButtonClick());
+	}
+	
+	public virtual IEnumerator DoSkillTreeButtonClick()
+	{
+		Game.Instance.PlayButtonSound(); 
+		m_UIManager.blockInput = true;
+		Game.Instance.DoButtonScaleBump(m_TechniquesButton, 1);
+		yield return new WaitForSeconds(ButtonWaitTime);
+		m_eNextMenuState = MenuState.SkillTree;
+		MoveMainMenu(false);
+	}
+	
+	public virtual void InGameSkillTreeButtonClick()
+	{
+		StartCoroutine(DoInGameSkillTreeButtonClick());
+	}
+	
+	public virtual IEnumerator DoInGameSkillTreeButtonClick()
+	{
+		Game.Instance.PlayButtonSound(); 
+		m_UIManager.blockInput = true;
+		Game.Instance.DoButtonScaleBump(m_InGameTechniquesButton, 1);
+		Game.Instance.Pause();
+		m_bIsInInGameSkillTree = true;
+		yield return new WaitForSeconds(ButtonWaitTime);
+		m_eNextMenuState = MenuState.SkillTree;
+		StartCoroutine(MoveInGameInterface(false));
+	}
+	
+	public virtual void ExitSkillTreeButtonClick()
+	{
+		StartCoroutine(DoExitSkillTreeButtonClick());
+	}
+	
+	public virtual IEnumerator DoExitSkillTreeButtonClick()
+	{
+		Game.Instance.PlayButtonSound(); 
+		m_UIManager.blockInput = true;
+		Game.Instance.DoButtonScaleBump(m_ExitSkillTreeButton, 0.25f);
+		yield return new WaitForSeconds(ButtonWaitTime);
+		if(m_bIsInInGameSkillTree)
+			m_eNextMenuState = MenuState.InGame;
+		else
+			m_eNextMenuState = MenuState.MainMenu;
+		StartCoroutine(MoveSkillTree(false));
+	}
+	
 	public virtual void TutorialButtonClick()
 	{
 		StartCoroutine(DoTutorialButtonClick());

@@ -21,6 +21,29 @@ public partial class MenuScript : DTMonoBehaviour {
 		StartCoroutine(MoveOptions(false));
 	}
 
+	public IEnumerator OptionsPressed() {
+		Game.Instance.PlayButtonSound();
+		m_UIManager.blockInput = true;
+		Game.Instance.DoButtonScaleBump(m_OptionsButton, 1.0f);
+		yield return new WaitForSeconds(ButtonWaitTime);
+		m_eNextMenuState = MenuState.Options;
+		MoveMainMenu(false);
+	}
+
+	/// <summary>
+	/// Restores the volumes from before the options were opened, then slides the options panel out
+	/// toward the main menu.
+	/// </summary>
+	public IEnumerator CancelOptionsPressed() {
+		m_OptionsManager.Cancel();
+		m_UIManager.blockInput = true;
+		Game.Instance.PlayButtonSound();
+		Game.Instance.DoButtonScaleBump(m_CancelOptionsButton, 1.5f);
+		yield return new WaitForSeconds(ButtonWaitTime);
+		m_eNextMenuState = MenuState.MainMenu;
+		StartCoroutine(MoveOptions(false));
+	}
+
 	public IEnumerator ChallengesPressed() {
 		Game.Instance.PlayButtonSound();
 		// Input is blocked before the wait, so a second press cannot start another transition

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 [assembly: CollectionBehavior( DisableTestParallelization = true )]
@@ -8,16 +7,14 @@ public class StartTests
 	[Fact]
 	public void FreshStartShowsTheMainMenuAndASecondStartLoadsTheSavedMissionAndArmour()
 	{
-		string prefs = Path.GetTempFileName();
-		Scene scene = new Scene( prefs );
+		Scene scene = TestScene.Start();
 		Assert.Equal( new[] { "MainMenuRight", "MainMenuTop" }, scene.Shown );
 		Assert.Equal( "Mission 1", scene.Menu.m_MissionMenuLabel.Text );
 		Assert.Equal( "Easy", scene.Menu.HighscoresDifficultyButtonText.Text );
 		Assert.All( scene.Menu.SkillDisplays, skill => Assert.Equal( SkillDisplay.AvailableToUnlock, CodeStage.AntiCheat.PlayerPrefsObscured.GetInt( skill.Key ) ) );
 		Assert.True( AdMob.BannerShown );
 
-		File.WriteAllLines( prefs, new[] { Game.MissionKey + "=2", "HeadDisplayList2=" + ArmoringDisplay.Equipped, MenuScript.DifficultyKey + "=2" } );
-		scene = new Scene( prefs );
+		scene = TestScene.Start( Game.MissionKey + "=2", "HeadDisplayList2=" + ArmoringDisplay.Equipped, MenuScript.DifficultyKey + "=2" );
 		Assert.Equal( "Mission 3", scene.Menu.m_MissionMenuLabel.Text );
 		Assert.Equal( "Hard", scene.Menu.HighscoresDifficultyButtonText.Text );
 		Assert.Equal( new[] { "HeadDisplayList2" }, scene.Worn );
