@@ -429,7 +429,7 @@ public partial class MenuScript : DTMonoBehaviour {
 			m_FreeSparksBundleID = PurchasableCoinBundleBoostBundle.IAP_PRODUCT_ID;
 			m_AwesomeSparksBundleID = PurchasableCoinBundleAwesomeBundle.IAP_PRODUCT_ID;
 			m_EpicSparksBundleID = PurchasableCoinBundleEpicBundle.IAP_PRODUCT_ID;
-			string[] skus = {m_FreeSparksBundleID, m_AwesomeSparksBundleID, m_EpicSparksBundleID};
+			string[] skus = {m_FreeSparksBundleID};
 			IAP.requestProductData(skus, new Action<List<IAPProduct>>(requestProductDataHandler));
 		}
 		else
@@ -460,7 +460,7 @@ public partial class MenuScript : DTMonoBehaviour {
 			m_FreeSparksBundleID = PurchasableCoinBundleBoostBundle.IAP_PRODUCT_ID;
 			m_AwesomeSparksBundleID = PurchasableCoinBundleAwesomeBundle.IAP_PRODUCT_ID;
 			m_EpicSparksBundleID = PurchasableCoinBundleEpicBundle.IAP_PRODUCT_ID;
-			string[] skus = {m_FreeSparksBundleID, m_AwesomeSparksBundleID, m_EpicSparksBundleID};
+			string[] skus = {m_EpicSparksBundleID};
 			IAP.requestProductData(skus, new Action<List<IAPProduct>>(requestProductDataHandler));
 		}
 		else
@@ -491,7 +491,7 @@ public partial class MenuScript : DTMonoBehaviour {
 			m_FreeSparksBundleID = PurchasableCoinBundleBoostBundle.IAP_PRODUCT_ID;
 			m_AwesomeSparksBundleID = PurchasableCoinBundleAwesomeBundle.IAP_PRODUCT_ID;
 			m_EpicSparksBundleID = PurchasableCoinBundleEpicBundle.IAP_PRODUCT_ID;
-			string[] skus = {m_FreeSparksBundleID, m_AwesomeSparksBundleID, m_EpicSparksBundleID};
+			string[] skus = {m_AwesomeSparksBundleID};
 			IAP.requestProductData(skus, new Action<List<IAPProduct>>(requestProductDataHandler));
 		}
 		else
