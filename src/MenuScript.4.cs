@@ -656,7 +656,27 @@ public class ParticleController : UnityEngine.MonoBehaviour
         CurrentParticle = CurrentParticle + 1 <= ParticleList.Count - 1 ? CurrentParticle + 1 : 0;
     }
 
+    /// <summary>
+    /// Places a smoke particle every ParticleFrequency along the stroke, from the previous to the
+    /// current screen position. New particles are made until there are ParticleCount; after that the
+    /// oldest is moved in turn. Each one stands one step deeper than the last.
+    /// </summary>
     public virtual void Emit (UnityEngine.Vector2 PreviousMousePosition, UnityEngine.Vector2 CurrentMousePosition)
     {
+        var stroke = CurrentMousePosition - PreviousMousePosition;
+        var length = stroke.magnitude;
+        for (var distance = 0f; distance < length; distance += ParticleFrequency) {
+            UnityEngine.Transform particle;
+            if (ParticleList.Count < ParticleCount) {
+                particle = UnityEngine.Object.Instantiate(SmokePrefab);
+                ParticleList.Add(particle);
+            } else {
+                particle = ParticleList[CurrentParticle];
+                IncrementCurrentParticle();
+            }
+            var screenPosition = PreviousMousePosition + stroke * (distance / length);
+            particle.position = m_Camera2D.ScreenToWorldPoint(new UnityEngine.Vector3(screenPosition.x, screenPosition.y, CurrentParticleZ));
+            IncrementCurrentParticleZ();
+        }
     }
 }
