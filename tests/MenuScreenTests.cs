@@ -84,6 +84,7 @@ public class MenuScreenTests
 		Assert.Equal( scene.Menu.MenuSparkDisplayPoint.position.y, scene.Menu.SparkCountDisplay.position.y );
 		Assert.True( scene.Menu.HeadDisplayList[0].gameObject.activeSelf );
 		Assert.True( scene.Menu.m_ArmorDetailsDisplay.gameObject.activeSelf );
+		Assert.Equal( 2 * MenuScript.ArmorCostStep, scene.Menu.HeadDisplayList[1].Cost );
 
 		scene.Press( "OnArmoryShopClicked" );
 		TestScene.AssertScreen( scene, "MainMenuShop" );
