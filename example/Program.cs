@@ -11,3 +11,5 @@ foreach( string arg in args.Where( a => a != "--amazon" ) )
 	scene.Press( parts[0], parts.Length > 1 ? bool.Parse( parts[1] ) : null );
 	Console.WriteLine( arg + ": " + scene.Report() );
 }
+// Unity writes the saved preferences when the app quits.
+CodeStage.AntiCheat.PlayerPrefsObscured.Save();

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 [assembly: CollectionBehavior( DisableTestParallelization = true )]
@@ -18,5 +19,13 @@ public class StartTests
 		Assert.Equal( "Mission 3", scene.Menu.m_MissionMenuLabel.Text );
 		Assert.Equal( "Hard", scene.Menu.HighscoresDifficultyButtonText.Text );
 		Assert.Equal( new[] { "HeadDisplayList2" }, scene.Worn );
+	}
+
+	[Fact]
+	public void TheHostSavesThePreferencesWhenItEnds()
+	{
+		Directory.SetCurrentDirectory( Directory.CreateTempSubdirectory().FullName );
+		typeof( Scene ).Assembly.EntryPoint.Invoke( null, new object[] { new[] { "SetDifficulty" } } );
+		Assert.Contains( MenuScript.DifficultyKey + "=1", File.ReadAllLines( "prefs.txt" ) );
 	}
 }
