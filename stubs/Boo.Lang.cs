@@ -1,5 +1,5 @@
 // Stand-in for the Boo runtime (Boo.Lang), which no package registry serves: the generator base
-// classes that the compiled Boo coroutines in MenuScript.4.cs derive from.
+// classes that the compiled Boo coroutines in MenuScript.Routines.cs derive from.
 using System.Collections;
 using System.Collections.Generic;
 
