@@ -420,7 +420,7 @@ public partial class MenuScript : DTMonoBehaviour {
 		yield return new WaitForSeconds(ButtonWaitTime);	
 		
 		ServerMessageSpin.Instance.SetMessage("Storing To Account...");
-		((Component)m_ServerMessage).gameObject.SetActive(true);
+		m_ServerMessage.gameObject.SetActive(true);
 		EnableShopButtons(false);
 		
 		IAP.showProgressiveLoader();
@@ -430,7 +430,7 @@ public partial class MenuScript : DTMonoBehaviour {
 			m_AwesomeSparksBundleID = PurchasableCoinBundleAwesomeBundle.IAP_PRODUCT_ID;
 			m_EpicSparksBundleID = PurchasableCoinBundleEpicBundle.IAP_PRODUCT_ID;
 			string[] skus = {m_FreeSparksBundleID};
-			IAP.requestProductData(skus, new Action<List<IAPProduct>>(requestProductDataHandler));
+			IAP.requestProductData(skus, requestProductDataHandler);
 		}
 		else
 			AmazonIAP.sharedManager().itemDataRequest(new string[] {m_AmazonBoostBundleID});
@@ -451,7 +451,7 @@ public partial class MenuScript : DTMonoBehaviour {
 		yield return new WaitForSeconds(ButtonWaitTime);
 		
 		ServerMessageSpin.Instance.SetMessage("Storing To Account...");
-		((Component)m_ServerMessage).gameObject.SetActive(true);
+		m_ServerMessage.gameObject.SetActive(true);
 		EnableShopButtons(false);
 		
 		IAP.showProgressiveLoader();
@@ -461,7 +461,7 @@ public partial class MenuScript : DTMonoBehaviour {
 			m_AwesomeSparksBundleID = PurchasableCoinBundleAwesomeBundle.IAP_PRODUCT_ID;
 			m_EpicSparksBundleID = PurchasableCoinBundleEpicBundle.IAP_PRODUCT_ID;
 			string[] skus = {m_EpicSparksBundleID};
-			IAP.requestProductData(skus, new Action<List<IAPProduct>>(requestProductDataHandler));
+			IAP.requestProductData(skus, requestProductDataHandler);
 		}
 		else
 			AmazonIAP.sharedManager().itemDataRequest(new string[] {m_AmazonEpicBundleID});
@@ -482,7 +482,7 @@ public partial class MenuScript : DTMonoBehaviour {
 		yield return new WaitForSeconds(ButtonWaitTime);
 		
 		ServerMessageSpin.Instance.SetMessage("Storing To Account...");
-		((Component)m_ServerMessage).gameObject.SetActive(true);
+		m_ServerMessage.gameObject.SetActive(true);
 		EnableShopButtons(false);
 		
 		IAP.showProgressiveLoader();
@@ -492,7 +492,7 @@ public partial class MenuScript : DTMonoBehaviour {
 			m_AwesomeSparksBundleID = PurchasableCoinBundleAwesomeBundle.IAP_PRODUCT_ID;
 			m_EpicSparksBundleID = PurchasableCoinBundleEpicBundle.IAP_PRODUCT_ID;
 			string[] skus = {m_AwesomeSparksBundleID};
-			IAP.requestProductData(skus, new Action<List<IAPProduct>>(requestProductDataHandler));
+			IAP.requestProductData(skus, requestProductDataHandler);
 		}
 		else
 			AmazonIAP.sharedManager().itemDataRequest(new string[] {m_AmazonAwesomeBundleID});
@@ -508,11 +508,11 @@ public partial class MenuScript : DTMonoBehaviour {
 			print("### count: "+"requestProductDataHandler "+strProductID);
 			
 			if(strProductID == "boostbundle")
-				IAP.purchaseConsumableProduct(strProductID, new Action<bool>(onPurchaseBundle1));
+				IAP.purchaseConsumableProduct(strProductID, onPurchaseBundle1);
 			else if(strProductID == "awesomebundle")
-				IAP.purchaseConsumableProduct(strProductID, new Action<bool>(onPurchaseBundle2));
+				IAP.purchaseConsumableProduct(strProductID, onPurchaseBundle2);
 			else
-				IAP.purchaseConsumableProduct(strProductID, new Action<bool>(onPurchaseBundle3));	
+				IAP.purchaseConsumableProduct(strProductID, onPurchaseBundle3);
 		}
 		else
 		{
@@ -693,7 +693,7 @@ public partial class MenuScript : DTMonoBehaviour {
 		yield return new WaitForSeconds(1f);
 		
 		Game.Instance.PlayBuySound();
-		((Component)m_TapjoyReward).gameObject.SetActive(true);					
+		m_TapjoyReward.gameObject.SetActive(true);
 		m_TapjoyReward.Text = string.Empty+m_iReceivedTapJoySparks;				
 		m_TapjoySpark.SetActive(true);
 		EnableTapjoyButtons(true);
@@ -733,7 +733,7 @@ public partial class MenuScript : DTMonoBehaviour {
 		EnableTapjoyButtons(false);
 		m_TapjoyMessage.Text = "Contacting Server...";
 		m_TapjoyLoadIcon.SetActive(true);
-		((Component)m_TapjoyReward).gameObject.SetActive(false);								
+		m_TapjoyReward.gameObject.SetActive(false);
 		m_TapjoySpark.SetActive(false);
 		TapjoyAndroid.getTapPoints();
 	}
@@ -768,7 +768,7 @@ public partial class MenuScript : DTMonoBehaviour {
 		EnableTapjoyButtons(false);
 		m_TapjoyMessage.Text = "Contacting Server...";
 		m_TapjoyLoadIcon.SetActive(true);
-		((Component)m_TapjoyReward).gameObject.SetActive(false);								
+		m_TapjoyReward.gameObject.SetActive(false);
 		m_TapjoySpark.SetActive(false);
 		
 		m_bAccessedTapjoy = true;
@@ -871,7 +871,7 @@ public partial class MenuScript : DTMonoBehaviour {
 		} else
 			Game.Instance.PlayErrorSound();
 			
-		((Component)m_ServerMessage).gameObject.SetActive(false);
+		m_ServerMessage.gameObject.SetActive(false);
 		m_UIManager.blockInput = false;
 		EnableShopButtons(true);
 		if (succeed)

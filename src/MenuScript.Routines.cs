@@ -2,7 +2,7 @@ using System;
 
 public partial class MenuScript : DTMonoBehaviour
 {
-    internal sealed partial class PressFreeSparksButtonRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+    internal sealed class PressFreeSparksButtonRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
     {
         internal MenuScript self;
         public PressFreeSparksButtonRoutine(MenuScript self_) {
@@ -93,9 +93,9 @@ public partial class MenuScript : DTMonoBehaviour
                             // Google uses a fixed consumable product ID, and the result arrives
                             // later through onPurchaseBundle1. Amazon takes the ID configured in
                             // m_AmazonBoostBundleID.
-                            IAP.purchaseConsumableProduct("smallbundle", new System.Action<bool>(self.onPurchaseBundle1));
+                            IAP.purchaseConsumableProduct("smallbundle", self.onPurchaseBundle1);
                         } else {
-                            AmazonIAP.initiateItemDataRequest((new string[] {self.m_AmazonBoostBundleID}));
+                            AmazonIAP.initiateItemDataRequest(new string[] {self.m_AmazonBoostBundleID});
                             // Set to 3 right after the Amazon item-data request. The Google branch
                             // leaves the field unchanged.
                             self.m_fAmazonTimeOut = 3;
@@ -144,9 +144,9 @@ public partial class MenuScript : DTMonoBehaviour
                         if (Game.Instance.m_AndroidPlatform == AndroidPlatform.Google) {
                             // Same flow as bundle 1, using the "mediumbundle" product and
                             // onPurchaseBundle2.
-                            IAP.purchaseConsumableProduct("mediumbundle", new System.Action<bool>(self.onPurchaseBundle2));
+                            IAP.purchaseConsumableProduct("mediumbundle", self.onPurchaseBundle2);
                         } else {
-                            AmazonIAP.initiateItemDataRequest((new string[] {self.m_AmazonAwesomeBundleID}));
+                            AmazonIAP.initiateItemDataRequest(new string[] {self.m_AmazonAwesomeBundleID});
                             self.m_fAmazonTimeOut = 3;
                         }
                         YieldDefault(1);
@@ -193,9 +193,9 @@ public partial class MenuScript : DTMonoBehaviour
                         if (Game.Instance.m_AndroidPlatform == AndroidPlatform.Google) {
                             // Same flow as bundle 1, using the "bigbundle" product and
                             // onPurchaseBundle3.
-                            IAP.purchaseConsumableProduct("bigbundle", new System.Action<bool>(self.onPurchaseBundle3));
+                            IAP.purchaseConsumableProduct("bigbundle", self.onPurchaseBundle3);
                         } else {
-                            AmazonIAP.initiateItemDataRequest((new string[] {self.m_AmazonEpicBundleID}));
+                            AmazonIAP.initiateItemDataRequest(new string[] {self.m_AmazonEpicBundleID});
                             self.m_fAmazonTimeOut = 3;
                         }
                         YieldDefault(1);
@@ -333,10 +333,9 @@ public partial class MenuScript : DTMonoBehaviour
                         YieldDefault(1);
                         return false;
                 }
-                // The int spark count is converted to float for AddToScore. The score is saved and
-                // prefs are flushed before the delay, so the reward is already stored while the
-                // message is showing.
-                Game.Instance.m_ScoreManager.AddToScore(((float) (self.m_iReceivedTapJoySparks)), 1);
+                // The score is saved and prefs are flushed before the delay, so the reward is
+                // already stored while the message is showing.
+                Game.Instance.m_ScoreManager.AddToScore(self.m_iReceivedTapJoySparks, 1);
                 Game.Instance.m_ScoreManager.SaveScore();
                 CodeStage.AntiCheat.PlayerPrefsObscured.Save();
                 Game.Instance.PlayButtonSound();

@@ -249,9 +249,8 @@ public partial class MenuScript : DTMonoBehaviour
 		
 		// Returns the score counter to its in-game height, because the high-score view may have
 		// moved it.
-		float newPos = ScoreCountDisplayGamePoint.position.y;
 		Vector3 tempPos = ScoreCountDisplay.position;
-		tempPos.y = newPos;
+		tempPos.y = ScoreCountDisplayGamePoint.position.y;
 		ScoreCountDisplay.position = tempPos;
 		
 		// Clears the scroll list before the display is hidden, so that reopening it does not show
@@ -327,9 +326,8 @@ public partial class MenuScript : DTMonoBehaviour
 			SparkCountDisplay.gameObject.SetActive( true );
 			// Restores the spark counter to the in-game height captured in Awake, undoing the menu
 			// position set by the armory or skill tree.
-			float newPos = m_fSparkDisplayY;
 			Vector3 tempPos = SparkCountDisplay.position;
-			tempPos.y = newPos;
+			tempPos.y = m_fSparkDisplayY;
 			SparkCountDisplay.position = tempPos;
 
 		}
@@ -554,9 +552,8 @@ public partial class MenuScript : DTMonoBehaviour
 			SparkDisplay.gameObject.SetActive( true );
 			SparkCountDisplay.gameObject.SetActive( true );
 			
-			float newPos = MenuSparkDisplayPoint.position.y;
 			Vector3 tempPos = SparkCountDisplay.position;
-			tempPos.y = newPos;
+			tempPos.y = MenuSparkDisplayPoint.position.y;
 			SparkCountDisplay.position = tempPos;
 		}
 		else
@@ -603,9 +600,8 @@ public partial class MenuScript : DTMonoBehaviour
 			// version lifts it to the menu point.
 			if( !m_bIsInInGameSkillTree )
 			{
-				float newPos = MenuSparkDisplayPoint.position.y;
 				Vector3 tempPos = SparkCountDisplay.position;
-				tempPos.y = newPos;
+				tempPos.y = MenuSparkDisplayPoint.position.y;
 				SparkCountDisplay.position = tempPos;
 			}
 		}

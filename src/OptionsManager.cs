@@ -18,10 +18,6 @@ public class OptionsManager : UnityEngine.MonoBehaviour
     private float m_fBaseButtonScale;
     public UnityEngine.AudioSource SFXTestAudioSource;
 
-    public OptionsManager ()
-    {
-    }
-
     public virtual void Start ()
     {
         // Read from the test-sound button only, and reused as the base scale for the test-voice
@@ -32,9 +28,8 @@ public class OptionsManager : UnityEngine.MonoBehaviour
         // so localScale.x goes from 1 to 0.8.
         if (this.m_TopScroll.renderer.bounds.size.x <= Game.Instance.m_fScreenWorldWidth) {return;}
         var baseScale = Game.Instance.m_fScreenWorldWidth / this.m_TopScroll.renderer.bounds.size.x;
-        var objScale = this.transform.localScale.x * baseScale;
         var objVec = this.transform.localScale;
-        objVec.x = objScale;
+        objVec.x = this.transform.localScale.x * baseScale;
         this.transform.localScale = objVec;
     }
 
@@ -101,33 +96,29 @@ public class OptionsManager : UnityEngine.MonoBehaviour
 
     public virtual void TestVoice ()
     {
-        ((BaseNinja) Game.Instance.m_Ninja).PlayAttackVoiceAudio();
+        Game.Instance.m_Ninja.PlayAttackVoiceAudio();
         // The scale is reset to the base before ScaleFrom. ScaleFrom tweens back to whatever scale
         // is current, so a tap during a running tween would otherwise leave the button smaller.
         // With base 1, it starts at 0.8 and grows back to 1 over 0.25 s.
-        var objScale = this.m_fBaseButtonScale;
         var objVec = this.m_TestVoiceButton.transform.localScale;
-        objVec.x = objScale;
+        objVec.x = this.m_fBaseButtonScale;
         this.m_TestVoiceButton.transform.localScale = objVec;
-        var objScaleb = this.m_fBaseButtonScale;
         var objVecb = this.m_TestVoiceButton.transform.localScale;
-        objVecb.y = objScaleb;
+        objVecb.y = this.m_fBaseButtonScale;
         this.m_TestVoiceButton.transform.localScale = objVecb;
-        iTween.ScaleFrom(this.m_TestVoiceButton, iTween.Hash(new object[]{"x", this.m_fBaseButtonScale * 0.8f, "y", this.m_fBaseButtonScale * 0.8f, "time", 0.25f, "easetype", iTween.EaseType.easeOutQuad}));
+        iTween.ScaleFrom(this.m_TestVoiceButton, iTween.Hash("x", this.m_fBaseButtonScale * 0.8f, "y", this.m_fBaseButtonScale * 0.8f, "time", 0.25f, "easetype", iTween.EaseType.easeOutQuad));
     }
 
     public virtual void TestSFX ()
     {
         Game.Instance.PlayTestSound();
         // Same scale reset and bump as TestVoice, for the same reason.
-        var objScale = this.m_fBaseButtonScale;
         var objVec = this.m_TestSoundButton.transform.localScale;
-        objVec.x = objScale;
+        objVec.x = this.m_fBaseButtonScale;
         this.m_TestSoundButton.transform.localScale = objVec;
-        var objScaleb = this.m_fBaseButtonScale;
         var objVecb = this.m_TestSoundButton.transform.localScale;
-        objVecb.y = objScaleb;
+        objVecb.y = this.m_fBaseButtonScale;
         this.m_TestSoundButton.transform.localScale = objVecb;
-        iTween.ScaleFrom(this.m_TestSoundButton, iTween.Hash(new object[]{"x", this.m_fBaseButtonScale * 0.8f, "y", this.m_fBaseButtonScale * 0.8f, "time", 0.25f, "easetype", iTween.EaseType.easeOutQuad}));
+        iTween.ScaleFrom(this.m_TestSoundButton, iTween.Hash("x", this.m_fBaseButtonScale * 0.8f, "y", this.m_fBaseButtonScale * 0.8f, "time", 0.25f, "easetype", iTween.EaseType.easeOutQuad));
     }
 }
