@@ -426,10 +426,10 @@ public partial class MenuScript : DTMonoBehaviour {
 		IAP.showProgressiveLoader();
 		
 		if(Game.Instance.m_AndroidPlatform == AndroidPlatform.Google) {
-			m_FreeSparksBundleID = PurchasableCoinBundleBoostBundle.IAP_PRODUCT_ID;
+			m_BoostSparksBundleID = PurchasableCoinBundleBoostBundle.IAP_PRODUCT_ID;
 			m_AwesomeSparksBundleID = PurchasableCoinBundleAwesomeBundle.IAP_PRODUCT_ID;
 			m_EpicSparksBundleID = PurchasableCoinBundleEpicBundle.IAP_PRODUCT_ID;
-			string[] skus = {m_FreeSparksBundleID};
+			string[] skus = {m_BoostSparksBundleID};
 			IAP.requestProductData(skus, requestProductDataHandler);
 		}
 		else
@@ -457,7 +457,7 @@ public partial class MenuScript : DTMonoBehaviour {
 		IAP.showProgressiveLoader();
 
 		if(Game.Instance.m_AndroidPlatform == AndroidPlatform.Google) {
-			m_FreeSparksBundleID = PurchasableCoinBundleBoostBundle.IAP_PRODUCT_ID;
+			m_BoostSparksBundleID = PurchasableCoinBundleBoostBundle.IAP_PRODUCT_ID;
 			m_AwesomeSparksBundleID = PurchasableCoinBundleAwesomeBundle.IAP_PRODUCT_ID;
 			m_EpicSparksBundleID = PurchasableCoinBundleEpicBundle.IAP_PRODUCT_ID;
 			string[] skus = {m_EpicSparksBundleID};
@@ -488,7 +488,7 @@ public partial class MenuScript : DTMonoBehaviour {
 		IAP.showProgressiveLoader();
 
 		if(Game.Instance.m_AndroidPlatform == AndroidPlatform.Google) {
-			m_FreeSparksBundleID = PurchasableCoinBundleBoostBundle.IAP_PRODUCT_ID;
+			m_BoostSparksBundleID = PurchasableCoinBundleBoostBundle.IAP_PRODUCT_ID;
 			m_AwesomeSparksBundleID = PurchasableCoinBundleAwesomeBundle.IAP_PRODUCT_ID;
 			m_EpicSparksBundleID = PurchasableCoinBundleEpicBundle.IAP_PRODUCT_ID;
 			string[] skus = {m_AwesomeSparksBundleID};
@@ -587,17 +587,17 @@ public partial class MenuScript : DTMonoBehaviour {
 	{
 		bool bCanHaveDailyReward = Game.Instance.CanHaveDailyReward();
 		m_ShopDailyRewardButton.controlIsEnabled = bCanHaveDailyReward;
-		var targetColorT1 = m_ShopDailyRewardButtonText.Color;
-        targetColorT1.a = bCanHaveDailyReward ? 1f : 0.25f;
-        m_ShopDailyRewardButtonText.Color = targetColorT1;
+		var color = m_ShopDailyRewardButtonText.Color;
+		color.a = bCanHaveDailyReward ? 1f : 0.25f;
+		m_ShopDailyRewardButtonText.Color = color;
 
-        targetColorT1 = m_ShopDailyRewardButtonDesc.Color;
-        targetColorT1.a = bCanHaveDailyReward ? 1f : 0.25f;
-        m_ShopDailyRewardButtonDesc.Color = targetColorT1;
+		color = m_ShopDailyRewardButtonDesc.Color;
+		color.a = bCanHaveDailyReward ? 1f : 0.25f;
+		m_ShopDailyRewardButtonDesc.Color = color;
 
-        targetColorT1 = m_ShopDailyRewardButtonSpark.Color;
-        targetColorT1.a = bCanHaveDailyReward ? 1f : 0.25f;
-        m_ShopDailyRewardButtonSpark.Color = targetColorT1;
+		color = m_ShopDailyRewardButtonSpark.Color;
+		color.a = bCanHaveDailyReward ? 1f : 0.25f;
+		m_ShopDailyRewardButtonSpark.Color = color;
 	}
 	
 	public virtual void InitPlugins()
@@ -740,17 +740,17 @@ public partial class MenuScript : DTMonoBehaviour {
 	
 	public virtual void EnableTapjoyButtons(bool bEnabled)
 	{
-		var targetColorT1 = m_TapjoyRetryButtonText.Color;
-        targetColorT1.a = bEnabled ? 1f : 0.25f;
-        m_TapjoyRetryButtonText.Color = targetColorT1;
+		var color = m_TapjoyRetryButtonText.Color;
+		color.a = bEnabled ? 1f : 0.25f;
+		m_TapjoyRetryButtonText.Color = color;
 		
-		targetColorT1 = m_TapjoyBackButtonText.Color;
-        targetColorT1.a = bEnabled ? 1f : 0.25f;
-        m_TapjoyBackButtonText.Color = targetColorT1;
+		color = m_TapjoyBackButtonText.Color;
+		color.a = bEnabled ? 1f : 0.25f;
+		m_TapjoyBackButtonText.Color = color;
 		
-		targetColorT1 = m_TapjoyShowOfferWallButtonText.Color;
-        targetColorT1.a = bEnabled ? 1f : 0.25f;
-        m_TapjoyShowOfferWallButtonText.Color = targetColorT1;
+		color = m_TapjoyShowOfferWallButtonText.Color;
+		color.a = bEnabled ? 1f : 0.25f;
+		m_TapjoyShowOfferWallButtonText.Color = color;
 	}
 	
 	public virtual void OnTapjoyOfferWallClicked()

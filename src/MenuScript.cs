@@ -8,7 +8,7 @@ public partial class MenuScript : DTMonoBehaviour
 	public string m_AmazonBoostBundleID;
 	public string m_AmazonAwesomeBundleID;
 	public string m_AmazonEpicBundleID;
-	string m_FreeSparksBundleID;
+	string m_BoostSparksBundleID;
 	string m_AwesomeSparksBundleID;
 	string m_EpicSparksBundleID;
 	

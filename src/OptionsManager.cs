@@ -103,9 +103,9 @@ public class OptionsManager : UnityEngine.MonoBehaviour
         var objVec = this.m_TestVoiceButton.transform.localScale;
         objVec.x = this.m_fBaseButtonScale;
         this.m_TestVoiceButton.transform.localScale = objVec;
-        var objVecb = this.m_TestVoiceButton.transform.localScale;
-        objVecb.y = this.m_fBaseButtonScale;
-        this.m_TestVoiceButton.transform.localScale = objVecb;
+        objVec = this.m_TestVoiceButton.transform.localScale;
+        objVec.y = this.m_fBaseButtonScale;
+        this.m_TestVoiceButton.transform.localScale = objVec;
         iTween.ScaleFrom(this.m_TestVoiceButton, iTween.Hash("x", this.m_fBaseButtonScale * 0.8f, "y", this.m_fBaseButtonScale * 0.8f, "time", 0.25f, "easetype", iTween.EaseType.easeOutQuad));
     }
 
@@ -116,9 +116,9 @@ public class OptionsManager : UnityEngine.MonoBehaviour
         var objVec = this.m_TestSoundButton.transform.localScale;
         objVec.x = this.m_fBaseButtonScale;
         this.m_TestSoundButton.transform.localScale = objVec;
-        var objVecb = this.m_TestSoundButton.transform.localScale;
-        objVecb.y = this.m_fBaseButtonScale;
-        this.m_TestSoundButton.transform.localScale = objVecb;
+        objVec = this.m_TestSoundButton.transform.localScale;
+        objVec.y = this.m_fBaseButtonScale;
+        this.m_TestSoundButton.transform.localScale = objVec;
         iTween.ScaleFrom(this.m_TestSoundButton, iTween.Hash("x", this.m_fBaseButtonScale * 0.8f, "y", this.m_fBaseButtonScale * 0.8f, "time", 0.25f, "easetype", iTween.EaseType.easeOutQuad));
     }
 }
