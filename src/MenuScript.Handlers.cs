@@ -507,9 +507,9 @@ public partial class MenuScript : DTMonoBehaviour {
 			string strProductID = productList[0].productId;
 			print("### count: "+"requestProductDataHandler "+strProductID);
 			
-			if(strProductID == "boostbundle")
+			if(strProductID == PurchasableCoinBundleBoostBundle.IAP_PRODUCT_ID)
 				IAP.purchaseConsumableProduct(strProductID, onPurchaseBundle1);
-			else if(strProductID == "awesomebundle")
+			else if(strProductID == PurchasableCoinBundleAwesomeBundle.IAP_PRODUCT_ID)
 				IAP.purchaseConsumableProduct(strProductID, onPurchaseBundle2);
 			else
 				IAP.purchaseConsumableProduct(strProductID, onPurchaseBundle3);
